@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component adds no behaviour of its own.
+/// </summary>
+public class SharpenText : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}
