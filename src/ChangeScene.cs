@@ -105,7 +105,7 @@ public class ChangeScene : MonoBehaviour
     }
 
 
-    public void changeSceneByName(string name, float c, int t = 0, float delay = 0f, bool fade = true)
+    public void changeSceneByName(string name, float c = 1f, int t = 0, float delay = 0f, bool fade = true)
     {
         StartCoroutine(changeSceneDelay(name, c, t, delay, fade));
     }

@@ -111,7 +111,7 @@ public class ClonePosts : MonoBehaviour {
     /// t indexes scales and must be 0-2. With exist, p is a pooled clone moved into place;
     /// otherwise p is copied.
     /// </summary>
-    public IEnumerator cloneParticle(GameObject p, Vector3 pos, Vector3 dest,int t, float delay = 0, bool exist = false)
+    public IEnumerator cloneParticle(GameObject p, Vector3 pos, Vector3 dest,int t = 0, float delay = 0, bool exist = false)
     {
         if (enable)
         {

@@ -14,7 +14,7 @@ public class Search : MonoBehaviour {
 	public GameObject KeyboardObject;
 	public GameObject input;
 	public GameObject webcam;
-	private string url = "http://203.0.113.10/vrapp/";
+	public string url = "http://203.0.113.10/vrapp/";
 
 	private string username = "Clark Kent";
 	private string defaultName;

@@ -38,7 +38,7 @@ public class Sound : MonoBehaviour {
 		NC = (NavigationController)GameObject.Find("GameObject").GetComponent(typeof(NavigationController));
 	}
 
-	public void playSoundById(int id, int type, float delay = 0.0f, bool loop = false, float pitch = 1f, float volume = -1f) {
+	public void playSoundById(int id, int type = 0, float delay = 0.0f, bool loop = false, float pitch = 1f, float volume = -1f) {
 		DataStruct dataClip = new DataStruct();
 		dataClip.id = id;
 		dataClip.type = type;
