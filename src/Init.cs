@@ -245,6 +245,7 @@ public class Init : MonoBehaviour {
         HL.hideHologram(0);
         IT.reset();
         IL.setIllumination(0, 0, 0, 0, 0);
+        setResetEnable(true);
     }
 
     void OnLevelWasLoaded (int level)
