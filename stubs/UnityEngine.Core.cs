@@ -467,7 +467,9 @@ namespace UnityEngine
                 }
                 if (!mb.destroyed) Send(mb, message);
             }
-            if (fixedStep) behaviours.RemoveAll(b => b.destroyed);
+            if (!fixedStep) return;
+            behaviours.RemoveAll(b => b.destroyed);
+            physical.RemoveAll(c => c.destroyed);
         }
 
         internal static IEnumerable<Collider> Colliders() { return Live(physical).OfType<Collider>(); }
