@@ -52,6 +52,17 @@ public class Player
     /// <summary>Runs one line of input; gives what it prints, or null.</summary>
     public string Execute(string line)
     {
+        try { return Run(line); }
+        catch (Exception e)
+        {
+            // A script's exception is logged and the experience goes on, as in Unity.
+            Debug.LogException(e);
+            return null;
+        }
+    }
+
+    string Run(string line)
+    {
         string[] words = line.Trim().Split(new[] { ' ' }, 2);
         string command = words[0], argument = words.Length > 1 ? words[1] : "";
         switch (command)

@@ -276,7 +276,7 @@ public static class Scenes
     {
         GameObject post = Obj(name);
         post.AddComponent<Rigidbody>().useGravity = false;
-        post.AddComponent<BoxCollider>().size = new Vector3(8, 8, 1);
+        post.AddComponent<BoxCollider>().size = new Vector3(800, 800, 100);
         Renderer<MeshRenderer>(Obj("Icon", post), Mat(name, "_EmissionGain", 0.54f));
         return Prefab(post);
     }
