@@ -310,4 +310,39 @@ public class RuleTests
         Assert.Equal(420f, bar(hud.rangeRight));
         Assert.Equal(0f, bar(hud.rangeLeft));
     }
+    [Fact]
+    public void MachineGoesDarkOnEveryResetAndLightsUpAgainOnGo()
+    {
+        Player player = Harness.Start();
+        Func<float> holo = () => Harness.Get<Renderer>("User/Miscs/ScreenRight/Holo0").material.GetFloat("_EmissionGain");
+        Light[] lights = Harness.Get<Illumination>("GameObject").lights;
+        Assert.Equal(0f, holo());
+        Assert.All(lights, l => Assert.Equal(0f, l.intensity));
+        player.Execute("tap 960 540");
+        player.Execute("alert Non");
+        player.Wait(5f);
+        player.Execute("letter A");
+        player.Execute("letter Go");
+        player.Wait(3f);
+        Assert.Equal(1f, holo());
+        Assert.True(Harness.Find("User/Miscs/NeonLights").activeSelf);
+        player.Wait(11f);
+        Assert.Equal(1f, lights[0].intensity, 3);
+        Assert.Equal(Color.white, lights[0].color);
+        Assert.Equal(2f, lights[1].intensity, 3);
+        Assert.Equal(new Color(0, 0.6f, 1f), lights[1].color);
+    }
+
+    [Fact]
+    public void ServerErrorIsLoggedAndBuildsNoPages()
+    {
+        Harness.ResetStatics();
+        Player player = new Player(Harness.Url + "missing", false);
+        player.Wait(5f);
+        player.Execute("letter A");
+        player.Execute("letter Valider");
+        player.Wait(1f);
+        Assert.Contains("Search failed: 400 Bad Request", Engine.logLines);
+        Assert.Null(Harness.Find("SearchObject/Page0"));
+    }
 }
