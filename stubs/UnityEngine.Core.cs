@@ -219,7 +219,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -244,7 +243,6 @@ namespace UnityEngine
             ls = new Vector3(ps.x == 0 ? s.x : s.x / ps.x, ps.y == 0 ? s.y : s.y / ps.y, ps.z == 0 ? s.z : s.z / ps.z);
         }
         public Transform root { get { return parentT is null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
         {
@@ -295,9 +293,7 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.now; } }
         public static float deltaTime { get { return Engine.frameTime; } }
-        public static float fixedDeltaTime { get { return Engine.frameTime; } }
         public static float realtimeSinceStartup { get { return (float)Engine.now; } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Screen
@@ -332,7 +328,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int loadedLevel { get { return Engine.level; } }
-        public static string loadedLevelName { get { return Engine.scenes[Engine.level].Key; } }
         public static void LoadLevel(int index) { Engine.pendingLoad = index; }
         public static void LoadLevel(string name) { LoadLevel(Engine.SceneIndex(name)); }
         public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return Engine.pendingOperation = new AsyncOperation(); }

@@ -167,10 +167,9 @@ namespace UnityEngine
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
-        public bool isStopped { get; private set; }
+        bool isStopped;
         public Vector3 velocity { get; private set; }
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
 
@@ -197,7 +196,7 @@ namespace UnityEngine
             Vector3 from = transform.position;
             transform.position = Vector3.MoveTowards(from, destination, speed * dt);
             velocity = (transform.position - from) / dt;
-            if (Vector3.Distance(transform.position, destination) <= stoppingDistance + 1e-3f) hasPath = false;
+            if (Vector3.Distance(transform.position, destination) <= 1e-3f) hasPath = false;
         }
     }
 }

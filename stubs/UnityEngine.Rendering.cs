@@ -88,7 +88,6 @@ namespace UnityEngine
 
     public struct CharacterInfo
     {
-        public int index;
         public int advance;
     }
 
@@ -97,7 +96,7 @@ namespace UnityEngine
     {
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
         {
-            info = new CharacterInfo { index = ch, advance = Mathf.RoundToInt((size == 0 ? 13 : size) * (style == FontStyle.Normal ? 0.6f : 0.65f)) };
+            info = new CharacterInfo { advance = Mathf.RoundToInt((size == 0 ? 13 : size) * (style == FontStyle.Normal ? 0.6f : 0.65f)) };
             return !char.IsControl(ch);
         }
     }

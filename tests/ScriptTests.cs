@@ -9,6 +9,11 @@ using Object = UnityEngine.Object;
 /// <summary>Jobs 14 to 17: the small scripts on objects built by the test.</summary>
 public class ScriptTests
 {
+    static float Angle(Quaternion a, Quaternion b)
+    {
+        return Mathf.Acos(Mathf.Min(Mathf.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1f)) * 2f * Mathf.Rad2Deg;
+    }
+
     static GameObject Mask(string name)
     {
         GameObject go = new GameObject(name);
@@ -174,14 +179,14 @@ public class ScriptTests
         Assert.True(gyro.transform.localRotation == Quaternion.identity);
         Engine.gyroAttitude = Quaternion.Euler(0, 70, 0);
         Engine.Step();
-        Assert.True(Quaternion.Angle(gyro.transform.localRotation, Quaternion.Euler(0, 40, 0)) < 0.1f);
+        Assert.True(Angle(gyro.transform.localRotation, Quaternion.Euler(0, 40, 0)) < 0.1f);
         Engine.touchCount = 1;
         Engine.Step();
         Assert.True(gyro.transform.localRotation == Quaternion.identity);
 
         Quaternion before = cube.transform.rotation;
         Engine.Run(1f);
-        Assert.Equal(4f * Mathf.Sqrt(3), Quaternion.Angle(before, cube.transform.rotation), 1);
+        Assert.Equal(4f * Mathf.Sqrt(3), Angle(before, cube.transform.rotation), 1);
     }
 
     [Fact]
@@ -296,7 +301,7 @@ public class ScriptTests
         Assert.True(material.color.b > 0.98f);
         Engine.Run(2f);
         Assert.Equal(8f, cube.transform.position.x, 1);
-        Assert.InRange(Quaternion.Angle(cube.transform.rotation, Quaternion.identity), 0f, 0.5f);
+        Assert.InRange(Angle(cube.transform.rotation, Quaternion.identity), 0f, 0.5f);
         Assert.Equal(Color.yellow.b, material.color.b, 2);
         Assert.Equal(Color.yellow.g, material.color.g, 2);
         Engine.Run(4f);
