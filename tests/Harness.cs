@@ -37,6 +37,17 @@ static class Harness
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
     }
 
+    /// <summary>Runs the player in steps of 0.1 s until the condition holds or the time is up.</summary>
+    public static bool WaitFor(Player player, Func<bool> condition, float seconds)
+    {
+        for (float t = 0; !condition(); t += 0.1f)
+        {
+            if (t >= seconds) return false;
+            player.Wait(0.1f);
+        }
+        return true;
+    }
+
     public static GameObject Find(string path) { return Engine.FindAny(path); }
 
     public static T Get<T>(string path) { return Find(path).GetComponent<T>(); }

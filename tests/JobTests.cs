@@ -18,17 +18,6 @@ public class JobTests
 
     static NavigationController Nav() { return Harness.Get<NavigationController>("GameObject"); }
 
-    /// <summary>Runs the player in steps of 0.1 s until the condition holds or the time is up.</summary>
-    static bool WaitFor(Player player, Func<bool> condition, float seconds)
-    {
-        for (float t = 0; !condition(); t += 0.1f)
-        {
-            if (t >= seconds) return false;
-            player.Wait(0.1f);
-        }
-        return true;
-    }
-
     static Player Submit(string name)
     {
         Player player = Harness.Start();
@@ -116,7 +105,7 @@ public class JobTests
     public void ZoneOneBringsTheLookedPageForwardThenReturnsWithStepOne()
     {
         Player player = Ride();
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene1", 40f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene1", 40f));
         player.Wait(12f);
         Vector3 rest = GameObject.Find("0").transform.position;
         player.Execute("look 0");
@@ -124,7 +113,7 @@ public class JobTests
         Assert.NotEqual(rest, GameObject.Find("0").transform.position);
         Assert.True(Shown("1/eye"));
         Assert.Equal(0.3f, Harness.Find("1/eye").transform.localScale.x, 2);
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene0", 45f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene0", 45f));
         Assert.Equal(1, Nav().step);
     }
 
@@ -132,11 +121,11 @@ public class JobTests
     public void StepOneRidesFromPointThreeIntoHyperDrive()
     {
         Player player = Ride();
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene1", 40f));
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene0", 60f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene1", 40f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene0", 60f));
         player.Wait(0.1f);
         Assert.InRange(GameObject.Find("User").transform.position.x - Scenes.pathStart.x, 3 * Scenes.pathSpacing - 10, 3 * Scenes.pathSpacing + 60);
-        Assert.True(WaitFor(player, () => Clip("Effect") == "11 sound", 20f));
+        Assert.True(Harness.WaitFor(player, () => Clip("Effect") == "11 sound", 20f));
         player.Wait(1.5f);
         Assert.True(GameObject.Find("User").transform.eulerAngles.z > 10f);
         Assert.NotEqual("0°", Harness.Get<Text>("User/HUD/RangeLeftText").text);
@@ -150,16 +139,16 @@ public class JobTests
     {
         Player player = Submit("Ada");
         player.Execute("key F4");
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene2" && Shown("Balls(Clone)/Ball3"), 20f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene2" && Shown("Balls(Clone)/Ball3"), 20f));
         player.Execute("look Balls(Clone)/Ball3");
         player.Wait(1f);
         Assert.Equal(Vector3.one, Harness.Find("Balls(Clone)/Ball3/Glow").transform.localScale);
-        Assert.True(WaitFor(player, () => Mesh("Walls/Page/Username") == "Ada a partagé une photo.", 40f));
+        Assert.True(Harness.WaitFor(player, () => Mesh("Walls/Page/Username") == "Ada a partagé une photo.", 40f));
         Assert.Equal(640, Harness.Get<Renderer>("User/Webcam").material.mainTexture.width);
         player.Wait(5f);
         Assert.Equal(-13f, GameObject.Find("Walls").transform.position.y, 1);
-        Assert.True(WaitFor(player, () => Clip("Voice") == "27 voice", 40f));
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene0", 60f));
+        Assert.True(Harness.WaitFor(player, () => Clip("Voice") == "27 voice", 40f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene0", 60f));
         Assert.Equal(2, Nav().step);
     }
 
@@ -168,12 +157,12 @@ public class JobTests
     {
         Player player = Harness.Start();
         player.Execute("key F4");
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene2", 5f));
-        Assert.True(WaitFor(player, () => Engine.SceneName == "scene0", 120f));
-        Assert.True(WaitFor(player, () => Shown(Screens + "7"), 25f));
-        Assert.True(WaitFor(player, () => Engine.logLines.Contains("Analytics event: UI_action / Experience_ended / Experience_VR_Ended"), 10f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene2", 5f));
+        Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene0", 120f));
+        Assert.True(Harness.WaitFor(player, () => Shown(Screens + "7"), 25f));
+        Assert.True(Harness.WaitFor(player, () => Engine.logLines.Contains("Analytics event: UI_action / Experience_ended / Experience_VR_Ended"), 10f));
         Assert.Null(GameObject.Find("EventSystem"));
-        Assert.True(WaitFor(player, () => Shown(Screens + "1"), 10f));
+        Assert.True(Harness.WaitFor(player, () => Shown(Screens + "1"), 10f));
         Assert.Equal(0, Nav().step);
     }
 
@@ -193,7 +182,7 @@ public class JobTests
         player.Execute("tap 960 540");
         player.Execute("alert Non");
         Assert.Contains("All over...", Engine.logLines);
-        Assert.True(WaitFor(player, () => Shown(Screens + "1"), 10f));
+        Assert.True(Harness.WaitFor(player, () => Shown(Screens + "1"), 10f));
         Assert.Equal("", Field().text);
     }
 

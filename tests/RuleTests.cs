@@ -18,16 +18,6 @@ public class RuleTests
 
     static int Logged(string line) { return Engine.logLines.Count(l => l == line); }
 
-    static bool WaitFor(Player player, Func<bool> condition, float seconds)
-    {
-        for (float t = 0; !condition(); t += 0.1f)
-        {
-            if (t >= seconds) return false;
-            player.Wait(0.1f);
-        }
-        return true;
-    }
-
     [Fact]
     public void VirtualKeyboardSendsNoBlankNameAndIgnoresKeysAfterGo()
     {
@@ -92,7 +82,7 @@ public class RuleTests
         Assert.Contains("All over...", Engine.logLines);
         player.Execute("tap 960 540");
         Assert.Null(EtceteraAndroid.openAlert);
-        Assert.True(WaitFor(player, () => Logged("Delaying here?...") == 2, 3f));
+        Assert.True(Harness.WaitFor(player, () => Logged("Delaying here?...") == 2, 3f));
         player.Wait(0.3f);
         player.Execute("tap 960 540");
         Assert.Null(EtceteraAndroid.openAlert);
@@ -123,10 +113,10 @@ public class RuleTests
         Engine.Send(init, "OnLevelWasLoaded", 3);
         Engine.Send(init, "OnLevelWasLoaded", 4);
         Assert.Equal(1, Logged("Delaying here?..."));
-        Assert.True(WaitFor(player, () => GameObject.Find("EventSystem"), 2f));
+        Assert.True(Harness.WaitFor(player, () => GameObject.Find("EventSystem"), 2f));
         Assert.Equal(2, Logged("Delaying here?..."));
-        Assert.True(WaitFor(player, () => canvas.localScale.y < 0.001f, 2f));
-        Assert.True(WaitFor(player, () => canvas.localScale.y > 0.0119f, 4f));
+        Assert.True(Harness.WaitFor(player, () => canvas.localScale.y < 0.001f, 2f));
+        Assert.True(Harness.WaitFor(player, () => canvas.localScale.y > 0.0119f, 4f));
         Assert.True(Harness.Find("User/Hologram Canvas/Panel/Screen1").activeInHierarchy);
         Assert.Equal("", Field().text);
         Assert.Equal("00 sound", Source("Ambiance").clip.name);
@@ -182,9 +172,9 @@ public class RuleTests
         Func<int> postSteps = () => (int)steps.GetValue(Harness.Get<Zone2>("GameObject"));
         Player player = Harness.Start();
         player.Execute("key F4");
-        Assert.True(WaitFor(player, () => GameObject.Find("Walls") && GameObject.Find("Walls").transform.position.y < -12f, 70f));
+        Assert.True(Harness.WaitFor(player, () => GameObject.Find("Walls") && GameObject.Find("Walls").transform.position.y < -12f, 70f));
         GameObject reticle = Harness.Find("User/OVRCameraRig/TrackingSpace/CenterEyeAnchor/Reticle");
-        Assert.True(WaitFor(player, () => reticle.activeSelf, 15f));
+        Assert.True(Harness.WaitFor(player, () => reticle.activeSelf, 15f));
         Assert.Equal(0, postSteps());
 
         // What the gaze hands over when it lands on the newest post.
