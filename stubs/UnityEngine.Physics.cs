@@ -135,16 +135,17 @@ namespace UnityEngine
             foreach (NavMeshAgent a in live.OfType<NavMeshAgent>()) a.Move(dt);
             List<Collider> colliders = live.OfType<Collider>().Where(c => c.enabled).ToList();
             List<Collider> triggers = colliders.Where(c => c.isTrigger).ToList();
+            Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, c => c.body);
             var now = new HashSet<long>();
             foreach (Collider a in colliders)
             {
-                Rigidbody body = a.body;
+                Rigidbody body = bodies[a];
                 if (body == null) continue;
                 Vector3 amin, amax, bmin, bmax;
                 a.Bounds(out amin, out amax);
                 foreach (Collider b in a.isTrigger ? colliders : triggers)
                 {
-                    if (b == a || b.body == body) continue;
+                    if (b == a || bodies[b] == body) continue;
                     b.Bounds(out bmin, out bmax);
                     if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
                     long key = Math.Min(a.id, b.id) * 4294967296L + Math.Max(a.id, b.id);
