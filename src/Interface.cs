@@ -42,11 +42,13 @@ public class Interface : MonoBehaviour
     {
         if (inited == true)
         {
-            // This is the quaternion z component, not an angle; times 100 it is mapped from
-            // -90..90 to 0..1, so 0.3 gives 30 and then about 0.67.
-            rotZ = user.transform.rotation.z;
+            // The roll in degrees, brought into -180..180, is mapped from -90..90 to 0..1, so 30
+            // gives about 0.67.
+            rotZ = user.transform.eulerAngles.z;
+            if (rotZ > 180)
+                rotZ -= 360;
 
-            setRangeLeft(convertRange(-90, 90, 0, 1, rotZ * 100));
+            setRangeLeft(convertRange(-90, 90, 0, 1, rotZ));
             // Agent speed 0..1500 maps to 0..1, so a speed of 750 gives 0.5.
             setRangeRight(convertRange(0, 1500, 0, 1, user.GetComponent<NavMeshAgent>().speed));
         }

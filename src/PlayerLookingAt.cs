@@ -29,7 +29,10 @@ public class PlayerLookingAt : MonoBehaviour {
 				oldLookedResult = looked;
 				// scene1 is build index 3, scene2 index 4
 				if (Application.loadedLevel == 3) {
-					GetComponent<Zone1>().lookAtResult(looked);
+					// Zone1 takes only the pages named by their index, not the grid's "result<i>"
+					int page;
+					if (int.TryParse(looked.name, out page))
+						GetComponent<Zone1>().lookAtResult(looked);
 				} else if (Application.loadedLevel == 4) {
 					GetComponent<Zone2>().lookAtResult(looked);
 				}

@@ -113,6 +113,15 @@ public class JobTests
         Assert.NotEqual(rest, GameObject.Find("0").transform.position);
         Assert.True(Shown("1/eye"));
         Assert.Equal(0.3f, Harness.Find("1/eye").transform.localScale.x, 2);
+        Vector3 forward = GameObject.Find("0").transform.position;
+        player.Execute("look result20");
+        player.Wait(2f);
+        Assert.Equal(forward, GameObject.Find("0").transform.position);
+        Assert.DoesNotContain(Engine.logLines, l => l.Contains("Exception"));
+        player.Execute("look 1");
+        player.Wait(2f);
+        Assert.Equal(rest, GameObject.Find("0").transform.position);
+        Assert.True(Shown("0/eye"));
         Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene0", 45f));
         Assert.Equal(1, Nav().step);
     }

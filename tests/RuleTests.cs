@@ -288,13 +288,16 @@ public class RuleTests
         Engine.Step();
         Assert.Equal("50%", text(hud.rangeRightText));
         Assert.Equal(210f, bar(hud.rangeRight), 2);
-        Assert.Equal("26°", text(hud.rangeLeftText));
-        Assert.Equal(210f + 420f * 25.882f / 180f, bar(hud.rangeLeft), 1);
+        Assert.Equal("30°", text(hud.rangeLeftText));
+        Assert.Equal(280f, bar(hud.rangeLeft), 1);
         agent.speed = 1500;
         Engine.Step();
         Assert.Equal("100%", text(hud.rangeRightText));
         Assert.Equal(420f, bar(hud.rangeRight), 2);
         agent.speed = 3000;
+        hud.transform.rotation = Quaternion.Euler(0, 0, -20);
+        Engine.Step();
+        Assert.Equal("-20°", text(hud.rangeLeftText));
         hud.transform.rotation = Quaternion.Euler(0, 0, -170);
         Engine.Step();
         Assert.Equal(420f, bar(hud.rangeRight));
