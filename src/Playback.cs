@@ -39,6 +39,9 @@ public class Playback : MonoBehaviour {
 		Clear();
 		sequence = images;
 		frames = images.Length;
+		if (frames > 0) {
+			GetComponent<Renderer>().material.mainTexture = images[0];
+		}
 		if (play) {
 			playing = StartCoroutine(playSequence());
 		}

@@ -49,14 +49,12 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
+        Linear, InQuad, OutQuad, InOutQuad, InOutCubic, InOutQuart, InExpo, OutExpo, InOutExpo,
+        InCirc, InOutCirc, InOutElastic, OutBounce
     }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
@@ -145,19 +143,6 @@ namespace DG.Tweening
         }
 
         static void Fire(TweenCallback cb) { if (cb != null) cb(); }
-
-        internal void Complete()
-        {
-            if (killed || loops < 0) return;
-            Goto(Math.Max(FullDuration(), lastTime + 1e-4f));
-        }
-
-        internal void Kill(bool complete)
-        {
-            if (killed) return;
-            if (complete) Complete();
-            killed = true;
-        }
     }
 
     public abstract class Tweener : Tween
@@ -216,7 +201,7 @@ namespace DG.Tweening
 
         public static int KillAll(bool complete = false)
         {
-            return TweenManager.KillAll(complete);
+            return TweenManager.KillAll();
         }
 
         public static Sequence Sequence()
@@ -288,35 +273,23 @@ namespace DG.Tweening
             active.RemoveAll(x => x.killed || x.sequenced);
         }
 
-        internal static int KillAll(bool complete)
+        internal static int KillAll()
         {
             int n = 0;
-            if (complete)
-            {
-                Tween[] snapshot = active.ToArray();
-                for (int i = 0; i < snapshot.Length; i++)
-                {
-                    if (snapshot[i].killed || snapshot[i].sequenced) continue;
-                    try { snapshot[i].Complete(); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
-            }
             for (int i = 0; i < active.Count; i++)
                 if (!active[i].killed && !active[i].sequenced) { active[i].killed = true; n++; }
             active.Clear();
             return n;
         }
 
-        internal static int KillTarget(UnityEngine.Object target, bool complete)
+        internal static int KillTarget(UnityEngine.Object target)
         {
             int n = 0;
-            Tween[] snapshot = active.ToArray();
-            for (int i = 0; i < snapshot.Length; i++)
+            for (int i = 0; i < active.Count; i++)
             {
-                Tween t = snapshot[i];
+                Tween t = active[i];
                 if (t.killed || t.sequenced || !ReferenceEquals(t.target, target)) continue;
-                try { t.Kill(complete); }
-                catch (Exception e) { t.killed = true; Debug.LogException(e); }
+                t.killed = true;
                 n++;
             }
             return n;
@@ -398,7 +371,7 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        { t.easeType = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
+        { t.easeType = ease; return t; }
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         { t.delay = delay; return t; }
@@ -481,15 +454,8 @@ namespace DG.Tweening
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            Func<Vector3, Vector3, float, Quaternion> eval;
-            if (mode == RotateMode.Fast)
-                eval = (a, b, t) => Quaternion.SlerpUnclamped(Quaternion.Euler(a), Quaternion.Euler(b), t);
-            else
-                eval = (a, b, t) => Quaternion.Euler(TweenManager.Lerp(a, b, t));
-            TweenerCore<Quaternion, Vector3, QuaternionOptions> tw = TweenManager.Make<Quaternion, Vector3, QuaternionOptions>(target,
-                () => target.rotation, q => target.rotation = q, endValue, duration, q => q.eulerAngles, eval, (a, b) => a + b);
-            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd) tw.isRelative = true;
-            return tw;
+            return TweenManager.Make<Quaternion, Vector3, QuaternionOptions>(target, () => target.rotation, q => target.rotation = q, endValue, duration,
+                q => q.eulerAngles, (a, b, t) => Quaternion.SlerpUnclamped(Quaternion.Euler(a), Quaternion.Euler(b), t), (a, b) => a + b);
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false)
@@ -506,9 +472,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static int DOKill(this Transform target, bool complete = false)
+        public static int DOKill(this Transform target)
         {
-            return TweenManager.KillTarget(target, complete);
+            return TweenManager.KillTarget(target);
         }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
@@ -561,52 +527,28 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease ease, float t)
         {
-            const float c1 = 1.70158f, c2 = c1 * 1.525f, c3 = c1 + 1f, c4 = 2f * PI / 3f, c5 = 2f * PI / 4.5f;
+            const float c5 = 2f * PI / 4.5f;
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * PI / 2f);
-                case Ease.OutSine: return (float)Math.Sin(t * PI / 2f);
-                case Ease.InOutSine: return -((float)Math.Cos(PI * t) - 1f) / 2f;
                 case Ease.InQuad: return PowEase(0, t, 2);
                 case Ease.InOutQuad: return PowEase(2, t, 2);
-                case Ease.InCubic: return PowEase(0, t, 3);
-                case Ease.OutCubic: return PowEase(1, t, 3);
                 case Ease.InOutCubic: return PowEase(2, t, 3);
-                case Ease.InQuart: return PowEase(0, t, 4);
-                case Ease.OutQuart: return PowEase(1, t, 4);
                 case Ease.InOutQuart: return PowEase(2, t, 4);
-                case Ease.InQuint: return PowEase(0, t, 5);
-                case Ease.OutQuint: return PowEase(1, t, 5);
-                case Ease.InOutQuint: return PowEase(2, t, 5);
                 case Ease.InExpo: return t <= 0f ? 0f : Pow(2f, 10f * t - 10f);
                 case Ease.OutExpo: return t >= 1f ? 1f : 1f - Pow(2f, -10f * t);
                 case Ease.InOutExpo:
                     if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
                     return t < 0.5f ? Pow(2f, 20f * t - 10f) / 2f : (2f - Pow(2f, -20f * t + 10f)) / 2f;
                 case Ease.InCirc: return 1f - (float)Math.Sqrt(1f - t * t);
-                case Ease.OutCirc: return (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
                 case Ease.InOutCirc:
                     return t < 0.5f ? (1f - (float)Math.Sqrt(1f - 4f * t * t)) / 2f
                         : ((float)Math.Sqrt(1f - Pow(-2f * t + 2f, 2f)) + 1f) / 2f;
-                case Ease.InElastic:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    return -Pow(2f, 10f * t - 10f) * (float)Math.Sin((t * 10f - 10.75f) * c4);
-                case Ease.OutElastic:
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    return Pow(2f, -10f * t) * (float)Math.Sin((t * 10f - 0.75f) * c4) + 1f;
                 case Ease.InOutElastic:
                     if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
                     return t < 0.5f ? -(Pow(2f, 20f * t - 10f) * (float)Math.Sin((20f * t - 11.125f) * c5)) / 2f
                         : Pow(2f, -20f * t + 10f) * (float)Math.Sin((20f * t - 11.125f) * c5) / 2f + 1f;
-                case Ease.InBack: return c3 * t * t * t - c1 * t * t;
-                case Ease.OutBack: return 1f + c3 * Pow(t - 1f, 3f) + c1 * Pow(t - 1f, 2f);
-                case Ease.InOutBack:
-                    return t < 0.5f ? Pow(2f * t, 2f) * ((c2 + 1f) * 2f * t - c2) / 2f
-                        : (Pow(2f * t - 2f, 2f) * ((c2 + 1f) * (t * 2f - 2f) + c2) + 2f) / 2f;
-                case Ease.InBounce: return 1f - OutBounce(1f - t);
                 case Ease.OutBounce: return OutBounce(t);
-                case Ease.InOutBounce: return t < 0.5f ? (1f - OutBounce(1f - 2f * t)) / 2f : (1f + OutBounce(2f * t - 1f)) / 2f;
                 default: return PowEase(1, t, 2);
             }
         }

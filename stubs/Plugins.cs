@@ -41,7 +41,7 @@ namespace Prime31
 
 public class GvrViewer : MonoBehaviour
 {
-    public enum BackButtonModes { Off, OnlyInVR, On }
+    public enum BackButtonModes { Off }
     public static GvrViewer Instance { get; private set; }
     public bool EnableAlignmentMarker { get; set; }
     public BackButtonModes BackButtonMode { get; set; }

@@ -63,13 +63,6 @@ namespace SWS
         {
             if (agent == null) return;
             agent.Stop();
-            if (seconds > 0) StartCoroutine(ResumeAfter(seconds));
-        }
-
-        IEnumerator ResumeAfter(float seconds)
-        {
-            yield return new WaitForSeconds(seconds);
-            Resume();
         }
 
         public void Resume()

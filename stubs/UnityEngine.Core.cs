@@ -10,9 +10,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public class Object
     {
         static int count;
@@ -262,7 +259,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void LookAt(Transform target) { LookAt(target.position); }
         public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
 
         internal override Component CloneFor(GameObject go)
@@ -279,7 +275,7 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -304,8 +300,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Return, F1, F2, F4, F5, F8,
     }
 
     public class Gyroscope
@@ -779,7 +774,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!f.IsPublic) continue;
                     if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }

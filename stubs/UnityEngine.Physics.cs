@@ -6,22 +6,19 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
         public Vector3 velocity { get; set; }
         Vector3 force;
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += f; }
+        public void AddForce(Vector3 f) { force += f; }
 
         internal void Integrate(float dt)
         {
             if (isKinematic) { force = Vector3.zero; return; }
-            velocity += ((useGravity ? Physics.gravity : Vector3.zero) + force / mass) * dt;
+            velocity += ((useGravity ? Physics.gravity : Vector3.zero) + force) * dt;
             force = Vector3.zero;
             transform.position += velocity * dt;
         }
@@ -30,7 +27,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         internal virtual bool Raycast(Ray ray, out float distance) { distance = 0; return false; }
         internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
         internal Rigidbody body
@@ -49,7 +45,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
         Vector3 HalfSize()
@@ -60,7 +55,7 @@ namespace UnityEngine
 
         internal override void Bounds(out Vector3 min, out Vector3 max)
         {
-            Vector3 c = transform.TransformPoint(center), h = HalfSize();
+            Vector3 c = transform.position, h = HalfSize();
             Quaternion r = transform.rotation;
             Vector3 ax = r * Vector3.right, ay = r * Vector3.up, az = r * Vector3.forward;
             Vector3 e = new Vector3(
@@ -74,7 +69,7 @@ namespace UnityEngine
         internal override bool Raycast(Ray ray, out float distance)
         {
             Quaternion inv = Quaternion.Inverse(transform.rotation);
-            Vector3 o = inv * (ray.origin - transform.TransformPoint(center)), d = inv * ray.direction, h = HalfSize();
+            Vector3 o = inv * (ray.origin - transform.position), d = inv * ray.direction, h = HalfSize();
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { h.x, h.y, h.z };
             distance = 0;
@@ -97,9 +92,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -118,10 +110,10 @@ namespace UnityEngine
             float best = maxDistance, d;
             foreach (Collider c in Engine.Colliders().ToList())
             {
-                if (c.enabled && c.Raycast(ray, out d) && d <= best)
+                if (c.Raycast(ray, out d) && d <= best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return !(hitInfo.collider is null);
@@ -133,7 +125,7 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             foreach (Rigidbody r in live.OfType<Rigidbody>()) r.Integrate(dt);
             foreach (NavMeshAgent a in live.OfType<NavMeshAgent>()) a.Move(dt);
-            List<Collider> colliders = live.OfType<Collider>().Where(c => c.enabled).ToList();
+            List<Collider> colliders = live.OfType<Collider>().ToList();
             List<Collider> triggers = colliders.Where(c => c.isTrigger).ToList();
             Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, c => c.body);
             var now = new HashSet<long>();
@@ -171,8 +163,6 @@ namespace UnityEngine
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
         bool isStopped;
-        public Vector3 velocity { get; private set; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -192,11 +182,8 @@ namespace UnityEngine
 
         internal void Move(float dt)
         {
-            velocity = Vector3.zero;
             if (!enabled || !hasPath || isStopped) return;
-            Vector3 from = transform.position;
-            transform.position = Vector3.MoveTowards(from, destination, speed * dt);
-            velocity = (transform.position - from) / dt;
+            transform.position = Vector3.MoveTowards(transform.position, destination, speed * dt);
             if (Vector3.Distance(transform.position, destination) <= 1e-3f) hasPath = false;
         }
     }

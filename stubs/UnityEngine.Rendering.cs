@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
     public class Camera : Behaviour
     {
@@ -84,7 +84,7 @@ namespace UnityEngine
         public Color startColor = Color.white;
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal }
 
     public struct CharacterInfo
     {
@@ -96,7 +96,7 @@ namespace UnityEngine
     {
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
         {
-            info = new CharacterInfo { advance = Mathf.RoundToInt((size == 0 ? 13 : size) * (style == FontStyle.Normal ? 0.6f : 0.65f)) };
+            info = new CharacterInfo { advance = Mathf.RoundToInt((size == 0 ? 13 : size) * 0.6f) };
             return !char.IsControl(ch);
         }
     }
@@ -195,7 +195,6 @@ namespace UnityEngine
 
         public WWW(string url) { request = client.GetAsync(url); }
 
-        public bool isDone { get { return request.IsCompleted; } }
         public string text { get { WaitForCompletion(); return body; } }
         public string error { get { WaitForCompletion(); return failure; } }
 

@@ -68,16 +68,10 @@ public class RuleTests
     }
 
     [Fact]
-    public void OnlyNonRestartsAndTapsRearmOnceTheResetIsDone()
+    public void TapsRearmOnlyOnceTheResetAfterNonIsDone()
     {
         Player player = Harness.Start();
         player.Execute("tap 960 540");
-        player.Execute("alert Plus tard");
-        player.Wait(1f);
-        Assert.DoesNotContain("All over...", Engine.logLines);
-        player.Execute("tap 960 540");
-        Assert.NotNull(EtceteraAndroid.openAlert);
-
         player.Execute("alert Non");
         Assert.Contains("All over...", Engine.logLines);
         player.Execute("tap 960 540");

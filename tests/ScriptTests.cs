@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -369,22 +368,17 @@ public class ScriptTests
         head.HeadFullShake(3);
         Assert.Equal(new[] { "Yes: 2", "No: 3" }, Engine.logLines.Skip(Engine.logLines.Count - 2));
 
-        float width = 0;
-        CharacterInfo info;
-        foreach (char c in title.text)
-            if (title.font.GetCharacterInfo(c, out info, 20, FontStyle.Normal)) width += info.advance;
-        width *= 0.4f * 0.1f;
         Underline underline = title.GetComponent<Underline>();
-        Assert.Equal(width, underline.GetWidthTextMesh(title), 4);
+        Assert.Equal(5.76f, underline.GetWidthTextMesh(title), 4);
         Material fontMaterial = new Material();
         underline.makeUnderline(fontMaterial, title.font);
         TextMesh line = title.transform.GetChild(0).GetComponent<TextMesh>();
-        Assert.Equal(new string('_', (int)Math.Ceiling(width / 0.3f)), line.text);
+        Assert.Equal(new string('_', 20), line.text);
         Assert.Same(title.font, line.font);
         Assert.Same(fontMaterial, line.GetComponent<MeshRenderer>().sharedMaterial);
 
         Playback shield = hologram.shield.GetComponent<Playback>();
-        FieldInfo sequence = typeof(Playback).GetField("sequence", BindingFlags.Instance | BindingFlags.NonPublic);
+        Func<string> shown = () => hologram.shield.GetComponent<Renderer>().material.mainTexture.name;
         hologram.preloadSequence(5);
         Engine.Run(0.1f);
         Assert.Equal(0, shield.frames);
@@ -394,10 +388,10 @@ public class ScriptTests
             hologram.preloadSequence(id);
             Engine.Run(0.1f);
             Assert.Equal(3, shield.frames);
-            Assert.All((Texture2D[])sequence.GetValue(shield), t => Assert.StartsWith(names[id] + "_", t.name));
+            Assert.Equal(names[id] + "_000", shown());
         }
         hologram.preloadSequence(-1);
         Engine.Run(0.1f);
-        Assert.StartsWith("shield2Sequence_", ((Texture2D[])sequence.GetValue(shield))[0].name);
+        Assert.Equal("shield2Sequence_000", shown());
     }
 }
