@@ -118,6 +118,8 @@ public class Player
         foreach (TextMesh mesh in go.GetComponents<TextMesh>()) s.Append(" textmesh=\"" + mesh.text + "\"");
         foreach (AudioSource audio in go.GetComponents<AudioSource>())
             s.Append(" clip=" + (audio.clip ? audio.clip.name : "none") + (audio.isPlaying ? " playing" : "") + string.Format(CultureInfo.InvariantCulture, " volume={0:F2}", audio.volume));
+        foreach (Camera camera in go.GetComponents<Camera>())
+            s.Append(string.Format(CultureInfo.InvariantCulture, " clip={0}..{1}", camera.nearClipPlane, camera.farClipPlane));
         foreach (Renderer r in go.GetComponents<Renderer>())
             if (r.sharedMaterial && r.sharedMaterial.mainTexture) s.Append(" texture=" + r.sharedMaterial.mainTexture.width + "x" + r.sharedMaterial.mainTexture.height);
         return s.ToString();

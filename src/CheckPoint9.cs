@@ -35,6 +35,7 @@ public class CheckPoint9 : MonoBehaviour {
 	{
 		// Fires only for the object named "Collider" while armed.
 		if (this.enable == true && other.gameObject.name == "Collider") {
+			this.enable = false;
 			//--- Fast forward to Hyper Drive
 			this.NC.setSpeed (1000, 2, 0);
 			

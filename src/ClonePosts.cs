@@ -222,7 +222,7 @@ public class ClonePosts : MonoBehaviour {
                     for (int t = 0; t < particleBySecond; ++t)
                     {
 
-                        int ii = UnityEngine.Random.Range(0, posts.Count - 1);
+                        int ii = UnityEngine.Random.Range(0, posts.Count);
                         if (indexLoop < posts2.Count && ii < posts.Count)
                         {
                             StartCoroutine(cloneParticle(posts2[indexLoop],

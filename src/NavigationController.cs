@@ -223,7 +223,7 @@ public class NavigationController : MonoBehaviour {
                     // The user is found by name again because this object survives scene loads,
                     // while the user may be a new instance from the loaded scene.
                     user = GameObject.Find("User");
-                    if (cam1.activeSelf) {
+                    if (GameObject.Find("Main Camera Left") != null) {
                         cam1 = GameObject.Find("Main Camera Left");
                         cam2 = GameObject.Find("Main Camera Right");   
                     } else {
@@ -279,9 +279,9 @@ public class NavigationController : MonoBehaviour {
                     GameObject point6 = WPM2.transform.Find("path").GetChild(6).gameObject;
                     GameObject point7 = WPM2.transform.Find("path").GetChild(7).gameObject;
                     GameObject point8 = WPM2.transform.Find("path").GetChild(8).gameObject;
-                    user.transform.eulerAngles = new Vector3(35,90,user.transform.rotation.z);
+                    user.transform.eulerAngles = new Vector3(35,90,user.transform.eulerAngles.z);
                     user.transform.position = point6.transform.position;
-                    user.transform.DORotate(new Vector3(0,90,user.transform.rotation.z), 5, RotateMode.Fast).SetEase(Ease.InOutCubic);
+                    user.transform.DORotate(new Vector3(0,90,user.transform.eulerAngles.z), 5, RotateMode.Fast).SetEase(Ease.InOutCubic);
                     user.transform.DOMove(point7.transform.position, 2, false).SetEase(Ease.InOutCubic).OnComplete(
                         () => {
                             userIsMove(true, 0);

@@ -280,7 +280,9 @@ public class Search : MonoBehaviour {
 			else if (letter == "page2") {
 				z1.selectPage(1);
 			}
-			else if ((letter == "Valider") && (input.transform.GetComponent<InputField>().text != string.Empty) && (input.transform.GetComponent<InputField>().text != " ")) {
+			else if ((letter == "Valider") && !started && (input.transform.GetComponent<InputField>().text != string.Empty) && (input.transform.GetComponent<InputField>().text != " ")) {
+				NC.step = 0;
+				started = true;
 				username = input.transform.GetComponent<InputField>().text;
 				searchName(username);
 				voice.playSoundById(1,0.0f);

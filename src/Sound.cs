@@ -64,6 +64,7 @@ public class Sound : MonoBehaviour {
 		// The source is chosen before the wait. Clip, loop, pitch and volume change only after it,
 		// so whatever is playing continues until then.
 		yield return new WaitForSeconds(delay);
+		audioClip.DOKill();
 		audioClip.clip = lookingForSoundById(id);
 		audioClip.loop = loop;
 		audioClip.pitch = pitch;
@@ -99,8 +100,8 @@ public class Sound : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Fades the source to 0 over 2 s and stops it when the 2 s wait ends. Volume stays 0 until the
-	/// next play sets it.
+	/// Fades the source to 0 over 2 s and stops it when the fade ends; a play on the source before
+	/// then cancels both. Volume stays 0 until the next play sets it.
 	/// </summary>
 	IEnumerator stopDelay(int type){
 		var audioClip = new AudioSource();
@@ -112,9 +113,8 @@ public class Sound : MonoBehaviour {
 			case 4: audioClip = audioClipEffect3; break;
 		}
 		
-		setVolume (type, 0f,0f,2f);
+		audioClip.DOFade (0f, 2f).OnComplete (audioClip.Stop);
 		yield return new WaitForSeconds (2f);
-		audioClip.Stop();
 	}
 	
 	

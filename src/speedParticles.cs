@@ -46,6 +46,7 @@ public class speedParticles : MonoBehaviour {
         enable = e;
         if(!e){
         gameObject.GetComponent<ParticleSystem>().startColor = new Color(1,1,1, 0);    
+        oldCurrentSpeed = 0;
         }
     }
 }

@@ -472,7 +472,13 @@ namespace DG.Tweening
             return t;
         }
 
-        public static int DOKill(this Transform target)
+        public static TweenerCore<float, float, FloatOptions> DOFade(this AudioSource target, float endValue, float duration)
+        {
+            return TweenManager.Make<float, float, FloatOptions>(target, () => target.volume, v => target.volume = v, endValue, duration,
+                v => v, (a, b, t) => a + (b - a) * t, (a, b) => a + b);
+        }
+
+        public static int DOKill(this Component target)
         {
             return TweenManager.KillTarget(target);
         }

@@ -52,6 +52,10 @@ public class JobTests
         player.Wait(8f);
         Assert.Equal("02 voice", Clip("Voice"));
         Assert.True(Shown(Screens + "2"));
+        player.Execute("letter Valider");
+        player.Execute("key Return");
+        player.Wait(1f);
+        Assert.Equal("02 voice", Clip("Voice"));
     }
 
     [Fact]
@@ -107,6 +111,7 @@ public class JobTests
         Player player = Ride();
         Assert.True(Harness.WaitFor(player, () => Engine.SceneName == "scene1", 40f));
         player.Wait(12f);
+        Assert.True(Harness.Get<AudioSource>("User/Audio Source - Capsule").isPlaying);
         Vector3 rest = GameObject.Find("0").transform.position;
         player.Execute("look 0");
         player.Wait(2f);
