@@ -474,8 +474,9 @@ namespace DG.Tweening
 
         public static TweenerCore<float, float, FloatOptions> DOFade(this AudioSource target, float endValue, float duration)
         {
-            return TweenManager.Make<float, float, FloatOptions>(target, () => target.volume, v => target.volume = v, endValue, duration,
-                v => v, (a, b, t) => a + (b - a) * t, (a, b) => a + b);
+            TweenerCore<float, float, FloatOptions> t = DOTween.To(() => target.volume, v => target.volume = v, endValue, duration);
+            t.target = target;
+            return t;
         }
 
         public static int DOKill(this Component target)
