@@ -77,7 +77,7 @@ public class Interface : MonoBehaviour
         else if (finalValue < 0)
             finalValue = 0;
 
-        (rangeLeft.transform.GetComponent<RectTransform>()).DOSizeDelta(new Vector2(25, finalValue), 0).SetEase(Ease.InOutExpo);
+        rangeLeft.transform.GetComponent<RectTransform>().DOSizeDelta(new Vector2(25, finalValue), 0).SetEase(Ease.InOutExpo);
 
 
         // The label moves with the value, from -175 to 225, so 0.5 puts it at y 25.

@@ -543,7 +543,7 @@ public class NavigationController : MonoBehaviour {
     /// </summary>
     float convertRange( float originalStart, float originalEnd, float newStart, float newEnd, float value)
     {
-      float scale = (float)(newEnd - newStart) / (originalEnd - originalStart);
+      float scale = (newEnd - newStart) / (originalEnd - originalStart);
       return (newStart + ((value - originalStart) * scale));
     }
 

@@ -8,9 +8,9 @@ public class TextLookAtCamera : MonoBehaviour {
 		// If the Cardboard gaze pointer exists, the Cardboard camera is used; otherwise the OVR
 		// eye anchor.
 		if(GameObject.Find("User/GoogleCardboardCameraRig/GvrMain/Head/Gaze Pointer")){
-			cam = GameObject.Find("User/GoogleCardboardCameraRig/GvrMain/Head/Main Camera").transform.gameObject.GetComponent<Camera>();
+			cam = GameObject.Find("User/GoogleCardboardCameraRig/GvrMain/Head/Main Camera").GetComponent<Camera>();
 		} else {
-			cam = GameObject.Find("User/OVRCameraRig/TrackingSpace/CenterEyeAnchor").transform.gameObject.GetComponent<Camera>();
+			cam = GameObject.Find("User/OVRCameraRig/TrackingSpace/CenterEyeAnchor").GetComponent<Camera>();
 		}
 
 		// LookAt aims +Z at the camera, so the child is turned 180° to face the viewer.

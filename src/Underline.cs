@@ -19,7 +19,7 @@ public class Underline : MonoBehaviour {
 		text.transform.localPosition = new Vector3(0f, 0f, 0f);
 		text.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 		// An x scale of 0.23 narrows the underscores.
-		text.transform.GetComponent<Transform>().localScale = new Vector3(0.23f,1f,1f);
+		text.transform.localScale = new Vector3(0.23f,1f,1f);
 		text.AddComponent<TextMesh>();
 		TextMesh item = text.GetComponent<TextMesh>();
 		item.color = new Color(convertColor(26f), convertColor(13f), convertColor(171f));

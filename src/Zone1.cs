@@ -131,7 +131,7 @@ public class Zone1 : MonoBehaviour {
 		// The rest position is recorded only once the move finishes. oldResultsPosition is indexed
 		// by page name, so it needs page 0's entry first.
 		results[0].transform.DOMove(origin+new Vector3(-85.5f,1,100),1).SetEase(Ease.InOutExpo).SetDelay(1).OnComplete(()=>{
-			oldLookedResultPositionResult1 = (results[0].transform.position);
+			oldLookedResultPositionResult1 = results[0].transform.position;
 			oldResultsPosition.Add(oldLookedResultPositionResult1);
 		});
 
@@ -149,7 +149,7 @@ public class Zone1 : MonoBehaviour {
 
 		eye2.name = "eye";
 		results[1].transform.DOMove(origin+new Vector3(43.3f,1,100),1).SetEase(Ease.InOutExpo).SetDelay(1).OnComplete(()=>{
-			oldLookedResultPositionResult2 = (results[1].transform.position);
+			oldLookedResultPositionResult2 = results[1].transform.position;
 			oldResultsPosition.Add(oldLookedResultPositionResult2);
 		});
 
@@ -274,7 +274,7 @@ public class Zone1 : MonoBehaviour {
 			cam1 = GameObject.Find ("Main Camera Left").GetComponent<Camera> ();
 			cam2 = GameObject.Find ("Main Camera Right").GetComponent<Camera> ();
 		}  else {
-			GameObject CenterEyeAnchor = GameObject.Find("CenterEyeAnchor") as GameObject;
+			GameObject CenterEyeAnchor = GameObject.Find("CenterEyeAnchor");
 			cam1 = cam2 = CenterEyeAnchor.GetComponent<Camera>();
 		}
 

@@ -141,7 +141,7 @@ public class Zone2 : MonoBehaviour {
             openWalls(0.0f);
             voice.playSoundById(23);
             CP.init(4);
-            GameObject page = GameObject.Find("Walls/Page").gameObject;
+            GameObject page = GameObject.Find("Walls/Page");
             page.transform.DOLocalMoveX(20f, 1f).SetDelay(3f).SetEase(Ease.InOutQuart);
             page.transform.DOScale(0.1f, 1f).SetDelay(3f).SetEase(Ease.OutExpo);
             // Starts at 4 s, after the 3 s delayed shrink to 0.1 has ended, so the page finishes
@@ -152,7 +152,7 @@ public class Zone2 : MonoBehaviour {
             voice.playSoundById(24, 11);
             // Gaze is ignored for 14 s so the narration started 11 s in can play before posts
             // react.
-            StartCoroutine(stopLookAtResult((14), 0)); // lookAt Results
+            StartCoroutine(stopLookAtResult(14, 0)); // lookAt Results
         });
 
         
