@@ -512,8 +512,8 @@ public class NavigationController : MonoBehaviour {
         isMove = IM;
     }
 
-    public void setUserRotation(bool IM) {
-        this.autoRotate = IM;
+    public void setUserRotation(bool autoRotate) {
+        this.autoRotate = autoRotate;
     }
 
     public void userChangeRotation(Vector3 rot, float time, float delay, float during = -1) {

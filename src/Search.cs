@@ -324,41 +324,41 @@ public class Search : MonoBehaviour {
 	/// Second keyboard scheme with lowercase command names. Enter on an empty field first types a
 	/// fixed name through FillSearch2.
 	/// </summary>
-	public void KeyboardInput(string input){
-		if(input == "enter"){
+	public void KeyboardInput(string key){
+		if(key == "enter"){
 			if(inputField.text == string.Empty){
 				StartCoroutine ("FillSearch2");
 			} else {
 				testCase = true;
 			}
 		}
-		else if(input == "shift"){
+		else if(key == "shift"){
 			// Shift affects only the next key; isCaps is cleared after one character.
 			isCaps = true;
 		}
-		else if(input == "space"){
+		else if(key == "space"){
 			inputField.text += " ";
 		}
-		else if(input == "delete"){
+		else if(key == "delete"){
 			if(inputField.text.Length > 0){
 				inputField.text = inputField.text.Remove(inputField.text.Length - 1);
 			}
 		}
 		else if(isCaps){
 			// With shift, "," ".", ":" become "!", "?", "/".
-			if(input == ","){
+			if(key == ","){
 				inputField.text += "!";
-			} else if(input == "."){
+			} else if(key == "."){
 				inputField.text += "?";
-			} else if(input == ":"){
+			} else if(key == ":"){
 				inputField.text += "/";
 			}
 			else {
-				inputField.text += input.ToUpper();
+				inputField.text += key.ToUpper();
 			}
 			isCaps = false;
 		} else {
-			inputField.text += input;
+			inputField.text += key;
 		}
 		
 	}
