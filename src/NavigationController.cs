@@ -437,9 +437,7 @@ public class NavigationController : MonoBehaviour {
         door.transform.DOMoveY(5883, 4f).SetEase(Ease.InOutQuart);
         sound.playSoundById(3, 0, 1);
         yield return new WaitForSeconds(2);
-        GameObject WPM = GameObject.Find("Waypoint Manager");
         navMove SM = (navMove) user.GetComponent(typeof(navMove));
-        NavMeshAgent NMA = (NavMeshAgent) user.GetComponent(typeof(NavMeshAgent));
         setSpeed(300, 0, 0);
         SM.StartMove();
         userIsMove(true, 2);
@@ -454,9 +452,7 @@ public class NavigationController : MonoBehaviour {
 
     public void stopNavigation() {
         SP.setParticles(false);
-        GameObject WPM = GameObject.Find("Waypoint Manager");
         navMove SM = (navMove) user.GetComponent(typeof(navMove));
-        NavMeshAgent NMA = (NavMeshAgent) user.GetComponent(typeof(NavMeshAgent));
         SM.Stop();
         sound.stop(2);
         userIsMove(false, 0);

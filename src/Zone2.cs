@@ -93,7 +93,6 @@ public class Zone2 : MonoBehaviour {
         float delay = 3;
         
         yield return new WaitForSeconds(2);
-        float scale = 20;
         balls[0].gameObject.SetActive(true);
 
         yield return new WaitForSeconds(delay + 1);
@@ -173,7 +172,6 @@ public class Zone2 : MonoBehaviour {
         //limpar voice e sound
         sound.stop(2);
         NC.setUserRotation(false);
-        GameObject checkpoints = GameObject.Find("Checkpoints");
         user.transform.DOMoveY(1000f, 3).SetEase(Ease.InOutCubic).OnComplete(()=> {
             sound.stop(4);
             // Set before the scene change so the navigation controller enters its next step.
