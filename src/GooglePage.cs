@@ -17,7 +17,7 @@ public class GooglePage : MonoBehaviour {
 		addLine(page, "Name", profil.name, 0, 30);
 
 		int line = 1;
-		int last = Mathf.RoundToInt(Mathf.Min(profil.results.Count, (pageIndex + 1) * resultsByPage));
+		int last = Mathf.Min(profil.results.Count, (pageIndex + 1) * resultsByPage);
 		for (int i = pageIndex * resultsByPage; i < last; i++) {
 			GameObject title = addLine(page, "Title" + i, profil.results[i].title, line++, 24);
 			if (!titlesOnly) {
